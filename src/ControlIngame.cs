@@ -157,7 +157,7 @@ public class ControlIngame : MonoBehaviour {
 				if(Constants.LV3 == actualLV) {
 					go_info.guiText.text = "You have completed the game, CONGRATULATIONS! Click to continue";
 					PlayerPrefs.SetInt("lv3",Constants.GOTIT);
-					low = PlayerPrefs.GetFloat("timelv3");
+					low = PlayerPrefs.GetFloat("timelv3", Constants.MAX);
 					if(low > timeNow) { PlayerPrefs.SetFloat("timelv3", timeNow); }
 					if(PlayerPrefs.GetInt("die") == Constants.NOGOTIT) {
 						PlayerPrefs.SetInt("rambo",Constants.GOTIT);
@@ -166,11 +166,11 @@ public class ControlIngame : MonoBehaviour {
 				} else { 
 					switch(actualLV) {
 						case Constants.LV1:		{ PlayerPrefs.SetInt("lv1",Constants.GOTIT); 
-												  low = PlayerPrefs.GetFloat("timelv1");
+												  low = PlayerPrefs.GetFloat("timelv1", Constants.MAX);
 												  if(low > timeNow) { PlayerPrefs.SetFloat("timelv1", timeNow); }
 												  break; }
 						case Constants.LV2:		{ PlayerPrefs.SetInt("lv2",Constants.GOTIT);
-												  low = PlayerPrefs.GetFloat("timelv2");
+												  low = PlayerPrefs.GetFloat("timelv2", Constants.MAX);
 												  if(low > timeNow) { PlayerPrefs.SetFloat("timelv2", timeNow); }
 												  break; }
 					}

@@ -372,8 +372,8 @@ namespace UnityEngine {
 			return prefs.TryGetValue(key, out object value) && value is int ? (int) value : 0;
 		}
 
-		public static float GetFloat(string key) {
-			return prefs.TryGetValue(key, out object value) && value is float ? (float) value : 0;
+		public static float GetFloat(string key, float defaultValue = 0) {
+			return prefs.TryGetValue(key, out object value) && value is float ? (float) value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value) { prefs[key] = value; }
