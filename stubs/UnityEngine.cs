@@ -102,6 +102,7 @@ namespace UnityEngine {
 		// Copies a prefab, with its components and their field values, into the scene.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			GameObject copy = new GameObject(original.name + "(Clone)");
+			// The copy has its own Transform already, the first component of every object.
 			foreach(Component c in ((GameObject) original).components.Skip(1)) {
 				copy.components.Add(c.CopyTo(copy));
 			}
@@ -423,17 +424,18 @@ namespace UnityEngine {
 			Application.loadedLevel = level;
 			Say("load: level " + level);
 			builder(level);
-			foreach(GameObject go in scene.ToList()) go.SendMessage("Awake");
-			Send("Start");
+			Send("Awake");
+			StartNew();
 		}
 
 		// One frame of the given length; true when a level was loaded at its end.
 		public static bool Frame(float seconds) {
 			Time.deltaTime = seconds;
 			Time.time += seconds;
-			Send("Start");
+			StartNew();
 			Send("Update");
 			foreach(var routine in waiting.ToList()) {
+				// The margin absorbs rounding in the summed frame lengths.
 				if(Time.time >= routine.Item3 - 0.0001f && scene.Contains(routine.Item1.gameObject)) {
 					waiting.Remove(routine);
 					Resume(routine.Item1, routine.Item2);
@@ -448,14 +450,21 @@ namespace UnityEngine {
 			return true;
 		}
 
+		static List<MonoBehaviour> Scripts() {
+			return scene.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+		}
+
 		static void Send(string message) {
-			foreach(MonoBehaviour script in scene.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList()) {
-				if(message != "Start") {
-					Call(script, message, null);
-				} else if(!script.started) {
-					script.started = true;
-					Call(script, message, null);
-				}
+			foreach(MonoBehaviour script in Scripts()) {
+				Call(script, message, null);
+			}
+		}
+
+		// Start runs once, before a script's first Update.
+		static void StartNew() {
+			foreach(MonoBehaviour script in Scripts().Where(s => !s.started)) {
+				script.started = true;
+				Call(script, "Start", null);
 			}
 		}
 
