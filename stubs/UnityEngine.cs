@@ -243,7 +243,7 @@ namespace UnityEngine {
 		public AudioClip clip;
 
 		public void Play() {
-			Engine.Say("sound: " + gameObject.name + " plays " + clip);
+			PlayOneShot(clip);
 		}
 
 		public void PlayOneShot(AudioClip clip) {
