@@ -2,6 +2,8 @@ using UnityEngine;
 
 // Allow the apparition of portals, fix the inthe correct order and the warp of objects
 public class Portal : MonoBehaviour {
+	private static int portalsMade;
+	private int made;
 	private GameObject otherPortal;
 	public GameObject explosionProjectile;
 	public AudioClip teletransport;
@@ -36,6 +38,7 @@ public class Portal : MonoBehaviour {
 	// ComeBack this projectile to portable and do explosion
 	private void makePortal() {
 		tag = "Portal";
+		made = ++portalsMade;
 		audio.Play();
 		animation.Play();
     	// Colours alternate red and blue; the shared lastRed flag also selects the crosshair and
@@ -57,8 +60,9 @@ public class Portal : MonoBehaviour {
 	private void cleanPortals() {
 		ControlIngame.portals = GameObject.FindGameObjectsWithTag("Portal");
 		// The array is re-queried after each removal, since destroyPortal changes the tag and the
-		// count drops.
+		// count drops; the search keeps no order, so it is sorted oldest first.
 		while(ControlIngame.portals.Length > ControlIngame.MAX_PORTALS) {
+			System.Array.Sort(ControlIngame.portals, (a, b) => a.GetComponent<Portal>().made - b.GetComponent<Portal>().made);
 			ControlIngame.portals[0].GetComponent<Portal>().destroyPortal();
 			ControlIngame.portals = GameObject.FindGameObjectsWithTag("Portal");
 		}
@@ -68,10 +72,9 @@ public class Portal : MonoBehaviour {
 	private void linkPortals() {
 		ControlIngame.portals = GameObject.FindGameObjectsWithTag("Portal");
 		if(1 < ControlIngame.portals.Length) {
-			// The link is set both ways between the first two portals found, with this portal as
-			// one end.
-			GameObject go = ControlIngame.portals[0];
-			go.GetComponent<Portal>().otherPortal = ControlIngame.portals[1].gameObject;
+			// The link is set both ways between this portal and the other one found.
+			GameObject go = (ControlIngame.portals[0] == gameObject) ? ControlIngame.portals[1] : ControlIngame.portals[0];
+			go.GetComponent<Portal>().otherPortal = gameObject;
 			otherPortal = go;
 		}
 	}
