@@ -135,9 +135,7 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		static int tagsSet;
 		string myTag = "Untagged";
-		int tagOrder;
 		internal List<Component> components = new List<Component>();
 
 		// A new object joins the loaded scene.
@@ -147,7 +145,7 @@ namespace UnityEngine {
 			Engine.scene.Add(this);
 		}
 
-		public string tag { get { return myTag; } set { myTag = value; tagOrder = ++tagsSet; } }
+		public string tag { get { return myTag; } set { myTag = value; } }
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return GetComponent<Transform>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -178,9 +176,9 @@ namespace UnityEngine {
 			return Engine.scene.Find(go => go.name == name);
 		}
 
-		// In the order the tags were set, oldest first.
+		// In scene order: the engine promises no order.
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return Engine.scene.Where(go => go.tag == tag).OrderBy(go => go.tagOrder).ToArray();
+			return Engine.scene.Where(go => go.tag == tag).ToArray();
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) {

@@ -213,6 +213,13 @@ public class JobTests {
 		Assert.Equal("(11.00, 1.80, 11.00)", Find("player").transform.position.ToString());
 		Run("touch wall2 player");
 		Assert.Equal("(16.00, 1.80, 11.00)", Find("player").transform.position.ToString());
+		// The tag search lists wall1 first: the oldest still goes, and the new pair is linked.
+		Shoot("wall1");
+		Assert.Equal("Portable", Find("wall2").tag);
+		Run("touch wall3 player");
+		Assert.Equal("(6.00, 1.80, 11.00)", Find("player").transform.position.ToString());
+		Run("touch wall1 player");
+		Assert.Equal("(16.00, 1.80, 11.00)", Find("player").transform.position.ToString());
 	}
 
 	[Fact]
