@@ -135,7 +135,6 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		string myTag = "Untagged";
 		internal List<Component> components = new List<Component>();
 
 		// A new object joins the loaded scene.
@@ -145,7 +144,7 @@ namespace UnityEngine {
 			Engine.scene.Add(this);
 		}
 
-		public string tag { get { return myTag; } set { myTag = value; } }
+		public string tag { get; set; } = "Untagged";
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return GetComponent<Transform>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
