@@ -56,17 +56,17 @@ public class Achievements : MonoBehaviour {
 	/// </summary>
 	public static void restart()
 	{
-		PlayerPrefs.SetInt ("lv1", 0);
-		PlayerPrefs.SetInt ("lv2", 0);
-		PlayerPrefs.SetInt ("lv3", 0);
-		PlayerPrefs.SetInt ("doc", 0);
-		PlayerPrefs.SetInt ("rambo", 0);
-		PlayerPrefs.SetInt ("die", 0);
-		PlayerPrefs.SetFloat ("timelv1", 100);
-		PlayerPrefs.SetFloat ("timelv2", 100);
-		PlayerPrefs.SetFloat ("timelv3", 100);
-		PlayerPrefs.SetInt ("doc", 0);
-		PlayerPrefs.SetInt ("lastlv", 1);
+		PlayerPrefs.SetInt ("lv1", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("lv2", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("lv3", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("doc", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("rambo", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("die", Constants.NOGOTIT);
+		PlayerPrefs.SetFloat ("timelv1", Constants.MAX);
+		PlayerPrefs.SetFloat ("timelv2", Constants.MAX);
+		PlayerPrefs.SetFloat ("timelv3", Constants.MAX);
+		PlayerPrefs.SetInt ("doc", Constants.NOGOTIT);
+		PlayerPrefs.SetInt ("lastlv", Constants.LV1);
 	}
 	
 	/// <summary>
@@ -74,31 +74,31 @@ public class Achievements : MonoBehaviour {
 	/// in the scene, or Find left the field null.
 	/// </summary>
 	void Update () {
-		if ( afinishlv1 == 1) {
+		if ( afinishlv1 == Constants.GOTIT) {
 			lv1.renderer.material.color = Color.green;
 		} else {
 			lv1.renderer.material.color = Color.red;
 		}
 		
-		if ( afinishlv2 == 1) {
+		if ( afinishlv2 == Constants.GOTIT) {
 			lv2.renderer.material.color = Color.green;
 		} else {
 			lv2.renderer.material.color = Color.red;
 		}
 		
-		if ( afinishlv3 == 1) {
+		if ( afinishlv3 == Constants.GOTIT) {
 			lv3.renderer.material.color = Color.green;
 		} else {
 			lv3.renderer.material.color = Color.red;
 		}
 		
-		if ( asecretdoc == 1) {
+		if ( asecretdoc == Constants.GOTIT) {
 			doc.renderer.material.color = Color.green;
 		} else {
 			doc.renderer.material.color = Color.red;
 		}
 		
-		if ( arambo == 1) {
+		if ( arambo == Constants.GOTIT) {
 			rambo.renderer.material.color = Color.green;
 		} else {
 			rambo.renderer.material.color = Color.red;

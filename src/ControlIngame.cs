@@ -145,7 +145,7 @@ public class ControlIngame : MonoBehaviour {
 			// determinate if level was finished correctly or not, and show the result
 			if(gameOver) {
 				// player or doing nothing or final score, but it has fell to acid or outside of limits
-				PlayerPrefs.SetInt("die",1);
+				PlayerPrefs.SetInt("die",Constants.GOTIT);
 				go_info.guiText.text = messageEnd;
 				StartCoroutine(launchGameOver());
 			} else {

@@ -15,7 +15,7 @@ public class Document : MonoBehaviour {
 		// Check if document gotted is the secret one, and show a flash explosion, like an initiation film :)
 		if(isSecret) {
 			// The secret flag is saved at pickup, even when the level is later failed.
-			PlayerPrefs.SetInt("doc",1);
+			PlayerPrefs.SetInt("doc",Constants.GOTIT);
 			Instantiate(explosion, gameObject.transform.position,
 						gameObject.transform.rotation);
 			ControlIngame.docSecret = true;

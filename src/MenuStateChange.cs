@@ -59,14 +59,14 @@ public class MenuStateChange : MonoBehaviour {
 		lastLv = PlayerPrefs.GetInt("lastlv");
 		// A missing "lastlv" key reads as 0, which would load the main menu scene, so it is raised
 		// to level 1.
-		if(lastLv < 1) { lastLv = 1; }
+		if(lastLv < Constants.LV1) { lastLv = Constants.LV1; }
 		
 		// if user haven't clear the previous levels, can't touch the click in achievements yet
-		if(gameObject == finishlv1) achiActive = (Achievements.afinishlv1 == 1)?true:false;
-		else if(gameObject == finishlv2) achiActive = (Achievements.afinishlv2 == 1)?true:false;
-		else if(gameObject == finishlv3) achiActive = (Achievements.afinishlv3 == 1)?true:false;
-		else if(gameObject == secretdoc) achiActive = (Achievements.asecretdoc == 1)?true:false;
-		else if(gameObject == die) achiActive = (Achievements.arambo == 1)?true:false;
+		if(gameObject == finishlv1) achiActive = (Achievements.afinishlv1 == Constants.GOTIT);
+		else if(gameObject == finishlv2) achiActive = (Achievements.afinishlv2 == Constants.GOTIT);
+		else if(gameObject == finishlv3) achiActive = (Achievements.afinishlv3 == Constants.GOTIT);
+		else if(gameObject == secretdoc) achiActive = (Achievements.asecretdoc == Constants.GOTIT);
+		else if(gameObject == die) achiActive = (Achievements.arambo == Constants.GOTIT);
 	}
 
 	// Mouse over the t3 text make this separate and show the tooltip
@@ -103,7 +103,7 @@ public class MenuStateChange : MonoBehaviour {
 			// Progress is wiped before level 1 loads, so Achievements.Awake reads the cleared
 			// values afterward.
 			Achievements.restart();
-			Application.LoadLevel(1);
+			Application.LoadLevel(Constants.LV1);
 		} else if(gameObject == achievements) {
 			myterrain.audio.Play ();
 			mycamera.animation.Play("cameraachievements");
@@ -119,13 +119,13 @@ public class MenuStateChange : MonoBehaviour {
 			myterrain.audio.Play ();
 			mycamera.animation.Play("uncameraachievements");
 		} else if(gameObject == gameback) {
-			Application.LoadLevel(0);
+			Application.LoadLevel(Constants.MAINMENU);
 		} else if(gameObject == finishlv1 && inAchievements()) {
-			Application.LoadLevel(1);
+			Application.LoadLevel(Constants.LV1);
 		} else if(gameObject == finishlv2 && inAchievements()) {
-			Application.LoadLevel(2);
+			Application.LoadLevel(Constants.LV2);
 		} else if(gameObject == finishlv3 && inAchievements()) {
-			Application.LoadLevel(3);
+			Application.LoadLevel(Constants.LV3);
 		} else if(gameObject == secretdoc && inAchievements()) {
 			// don't load level, only show object and produce an amazing explosion (easter egg)
 			go_secretdoc.transform.position = new Vector3(19f, 5.69529f, 24f);
