@@ -88,7 +88,7 @@ public class ControlIngame : MonoBehaviour {
 			// Going on with normal level
 			if(timing) {
 				// load dynamic game values (timer and number of documents)
-				go_timeLeft.guiText.text = strTimeLeft + pf( countdown );
+				go_timeLeft.guiText.text = strTimeLeft + formatTime( countdown );
 				go_docsLeft.guiText.text = strDocsLeft + docsLeft;
 				
 				// control over special events: you lot, you fell from ground, you collect all documents o you fall on acid
@@ -176,7 +176,7 @@ public class ControlIngame : MonoBehaviour {
 					}
 					// Start in the menu resumes from this scene index.
 					PlayerPrefs.SetInt("lastlv",actualLV + 1);
-					go_info.guiText.text = "You have completed the level " + actualLV + " in "+ pf(timeNow) +" seconds. Click to next level";
+					go_info.guiText.text = "You have completed the level " + actualLV + " in "+ formatTime(timeNow) +" seconds. Click to next level";
 					if(Input.GetButton("Fire1")) { Application.LoadLevel( actualLV + 1 ); }
 				}
 			}
@@ -203,7 +203,7 @@ public class ControlIngame : MonoBehaviour {
 	}
 	
 	// Return value of time float with only three decimables
-	public static string pf( float x) {
+	public static string formatTime( float x) {
 		return x.ToString("F3");
 	}
 }

@@ -153,11 +153,11 @@ public class MenuStateChange : MonoBehaviour {
 					|| ((gameObject == backachievements) && inAchievements())) {
 			return "Go back to main menu";
 		} else if((gameObject == finishlv1) && inAchievements()) {
-			return "Load level 1 - Best time: " + ControlIngame.pf(Achievements.timelv1) + " seconds";
+			return "Load level 1 - Best time: " + ControlIngame.formatTime(Achievements.timelv1) + " seconds";
 		} else if((gameObject == finishlv2) && inAchievements()) {
-			return "Load level 2 - Best time: " + ControlIngame.pf(Achievements.timelv2) + " seconds";
+			return "Load level 2 - Best time: " + ControlIngame.formatTime(Achievements.timelv2) + " seconds";
 		} else if((gameObject == finishlv3) && inAchievements()) {
-			return "Load level 3 - Best time: " + ControlIngame.pf(Achievements.timelv3) + " seconds";
+			return "Load level 3 - Best time: " + ControlIngame.formatTime(Achievements.timelv3) + " seconds";
 		} else if((gameObject == die) && inAchievements()) {
 			return "You finished the game without die!";
 		} else if((gameObject == secretdoc) && inAchievements()) {
