@@ -22,7 +22,7 @@ public class ControlIngame : MonoBehaviour {
 	private float countdown;
 	private string messageEnd;
 	private int actualLV;
-	private float LIMIT;
+	private float timeLimit;
 	private GameObject go_timeLeft;
 	private GameObject go_docsLeft;
 	private GameObject go_info;
@@ -42,11 +42,11 @@ public class ControlIngame : MonoBehaviour {
 		
 		// init static vars of game
 		acid = docSecret = lastRed = gameOver = false;
-		// A scene index outside LV1-LV3 leaves docsLeft and LIMIT at their defaults.
+		// A scene index outside LV1-LV3 leaves docsLeft and timeLimit at their defaults.
 		switch(actualLV) {
-			case Constants.LV1:		{ docsLeft =  1; LIMIT = 30.0f; break; }
-			case Constants.LV2:		{ docsLeft =  4; LIMIT = 60.0f; break; }
-			case Constants.LV3:		{ docsLeft =  6; LIMIT = 90.0f; break; }
+			case Constants.LV1:		{ docsLeft =  1; timeLimit = 30.0f; break; }
+			case Constants.LV2:		{ docsLeft =  4; timeLimit = 60.0f; break; }
+			case Constants.LV3:		{ docsLeft =  6; timeLimit = 90.0f; break; }
 		}
 		
 		currentState = Constants.GameState.START_LV;
@@ -73,14 +73,14 @@ public class ControlIngame : MonoBehaviour {
 			break;											}
 		case Constants.GameState.START_LV:					{ 
 			// Wait for the first action of player to start timer and detect first level
-			go_info.guiText.text = "Move to start! You have " + LIMIT + " seconds to complete the level " + actualLV;
-			go_timeLeft.guiText.text = strTimeLeft + LIMIT;
+			go_info.guiText.text = "Move to start! You have " + timeLimit + " seconds to complete the level " + actualLV;
+			go_timeLeft.guiText.text = strTimeLeft + timeLimit;
 			go_docsLeft.guiText.text = strDocsLeft + docsLeft;
 			// The timer starts on the first move or fire, so the time spent reading the intro
 			// message is not counted.
 			if(Input.GetAxis("Horizontal") != 0.0f || Input.GetAxis("Vertical") != 0.0f || Input.GetButton("Fire1")) {
 				go_info.guiText.text = string.Empty;
-				StartTimer(LIMIT);
+				StartTimer(timeLimit);
 				currentState = Constants.GameState.PLAYING_LV;
 			}
 			break;											}
@@ -152,8 +152,8 @@ public class ControlIngame : MonoBehaviour {
 				// player has finish the game, store info, and congratulate
 				// if player come with this amount of time, load and show it
 				float low;
-				// Elapsed time; for example a LIMIT of 60 with 12.5 left gives 47.5 seconds.
-				float timeNow = (LIMIT - countdown);
+				// Elapsed time; for example a timeLimit of 60 with 12.5 left gives 47.5 seconds.
+				float timeNow = (timeLimit - countdown);
 				if(Constants.LV3 == actualLV) {
 					go_info.guiText.text = "You have completed the game, CONGRATULATIONS! Click to continue";
 					PlayerPrefs.SetInt("lv3",Constants.GOTIT);
